@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class FollowCam : MonoBehaviour {
+
+	// One a part of the handle: where the camera shows that part.
+	public Transform[] finalPositions;
+
+	public void SetFinalPos (int n) {
+		transform.position = finalPositions[n].position;
+		transform.rotation = finalPositions[n].rotation;
+	}
+}
