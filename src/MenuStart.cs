@@ -137,15 +137,15 @@ public class MenuStart : MonoBehaviour {
 				q = q.Fix();
 			}
 			GameObject go = GameObject.Find (names[i,1]);
-			bool asian = false;
+			bool isLatin = false;
 			string[] latin = new string[] { "en", "es", "it", "fr", "de", "nl", "da", "no", "sv", "fi", "et" };
 			for (int j=0; j < latin.Length; j++) {
 				if (latin[j].Equals (PlayerPrefs.GetString("language"))) {
-					asian = true;			
+					isLatin = true;			
 				}
 			}
 			// For the listed codes the other font replaces the choice above.
-			if (asian) {
+			if (isLatin) {
 				f = other;
 			}
 			go.GetComponent<TextMesh>().font = f;
