@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// One script serves every menu cube; p is the label it highlights, and p decides the action on
+/// One script serves every menu cube; label is the text it highlights, and it decides the action on
 /// release.
 /// </summary>
 public class MenuButton : MonoBehaviour {
@@ -15,7 +15,7 @@ public class MenuButton : MonoBehaviour {
 	
 	bool menu;
 	
-	GameObject p;
+	GameObject label;
 	
 	bool loading = false;
 	
@@ -27,17 +27,17 @@ public class MenuButton : MonoBehaviour {
 	void Start () {
 		// We want the identifier of the button that was pressed
 		if (gameObject.name.Equals("MusicCube")) {
-			p = GameObject.Find("Music");
+			label = GameObject.Find("Music");
 		} else if (gameObject.name.Equals("PlayCube")) {
-			p = GameObject.Find("Play");
+			label = GameObject.Find("Play");
 		} else if (gameObject.name.Equals("AudioCube")) {
-			p = GameObject.Find("Audio");
+			label = GameObject.Find("Audio");
 		} else if (gameObject.name.Equals("GyroCube")) {
-			p = GameObject.Find("Gyroscope");
+			label = GameObject.Find("Gyroscope");
 		} else {
 			// Any other cube uses its parent as label, so level buttons need a parent named
 			// levelN.
-			p = gameObject.transform.parent.gameObject;
+			label = gameObject.transform.parent.gameObject;
 		}
 		// Audio and music default to on the first time the menu runs.
 		if (!PlayerPrefs.HasKey("audioOn")) {
@@ -57,7 +57,7 @@ public class MenuButton : MonoBehaviour {
 		if (GameObject.Find ("Main Camera").GetComponent<MenuStart>().dialogShown) {
 			return;
 		}
-		p.GetComponent<TextMesh>().color = Color.cyan;
+		label.GetComponent<TextMesh>().color = Color.cyan;
 	}
 	
 	/// <summary>
@@ -90,19 +90,19 @@ public class MenuButton : MonoBehaviour {
 			return;
 		}
 		
-		if (p == GameObject.Find ("Play")) {
+		if (label == GameObject.Find ("Play")) {
 			menu = false;
 			loading = true;
 			iTween.MoveTo(GameObject.Find ("menu"),iTween.Hash ("y",4.6f,"easeType","easeInOutQuad","time",0.75f));
 			iTween.MoveTo(GameObject.Find ("levels"),iTween.Hash("x",0.2754031f,"z",-3.230825f,"delay", 0.4f,"easeType","easeInOutQuad","time",0.75f));
 			StartCoroutine(reset2());
-		} else if (p == GameObject.Find ("BackButton")) {
+		} else if (label == GameObject.Find ("BackButton")) {
 			menu = true;
 			loading = true;
 			iTween.MoveTo(GameObject.Find ("levels"),iTween.Hash("x",1.006108f,"z",-2.823857f,"easeType","easeInOutQuad","time",0.75f));
 			iTween.MoveTo(GameObject.Find ("menu"),iTween.Hash ("y",3.332852f,"delay", 0.4f,"easeType","easeInOutQuad","time",0.75f));
 			StartCoroutine(reset2());
-		} else if (p == GameObject.Find ("Gyroscope")) {
+		} else if (label == GameObject.Find ("Gyroscope")) {
 			// 1 means gyroscope steering, anything else joystick.
 			if (PlayerPrefs.GetInt("gyroscopeOn") == 1) {
 				GameObject.Find ("Gyroscope").GetComponent<TextMesh>().text = GameObject.Find ("Main Camera").GetComponent<MenuStart>().getText("Joystick");
@@ -121,9 +121,9 @@ public class MenuButton : MonoBehaviour {
 				loading = true;
 				StartCoroutine(reset());
 			}
-		} else if (p == GameObject.Find ("Quit")) {
+		} else if (label == GameObject.Find ("Quit")) {
 			Application.Quit();
-		} else if (p == GameObject.Find ("Audio")) {
+		} else if (label == GameObject.Find ("Audio")) {
 			audioOn = !audioOn;
 			if (audioOn) {
 				audioMat.mainTexture = ticked;
@@ -134,7 +134,7 @@ public class MenuButton : MonoBehaviour {
 				PlayerPrefs.SetInt("audioOn",0);
 				AudioListener.volume = 0; 
 			}
-		} else if (p == GameObject.Find ("Music")) {
+		} else if (label == GameObject.Find ("Music")) {
 			musicOn = !musicOn;
 			if (musicOn) {
 				musicMat.mainTexture = ticked;
@@ -145,17 +145,17 @@ public class MenuButton : MonoBehaviour {
 			}
 		}
 		
-		if (p.name.StartsWith("level")) {
+		if (label.name.StartsWith("level")) {
 			loading = true;
 			GameObject.Find ("Main Camera").GetComponent<MenuStart>().showLoadingScreen();
 			// The suffix is saved as the level number, e.g. level7 stores 7; a non-numeric suffix
 			// throws. loading stays true as the scene changes.
-			PlayerPrefs.SetInt("level",int.Parse(p.name.Replace("level","")));
+			PlayerPrefs.SetInt("level",int.Parse(label.name.Replace("level","")));
 			Application.LoadLevel(1);
 		}
 		
 		// Runs after every branch to undo the highlight from OnMouseDown.
-		p.GetComponent<TextMesh>().color = Color.white;
+		label.GetComponent<TextMesh>().color = Color.white;
 	}
 	
 	void Update () {
