@@ -231,7 +231,7 @@ public class MenuStart : MonoBehaviour {
 		loading.GetComponent<GUIText>().fontSize = (int) (Screen.height*0.1f);
 		loading.GetComponent<GUIText>().pixelOffset = new Vector2(0,Screen.height*0.075f);
 		// Centered inset 2 px past every edge: 1920x1080 gives (-962, -542, 1924, 1084).
-		GameObject.Find ("screen").GetComponent<GUITexture>().pixelInset = new Rect(0-(int)(Screen.width/2)-2,0-(int)(Screen.height/2)-2,Screen.width+4,Screen.height+4);
+		GameObject.Find ("screen").GetComponent<GUITexture>().pixelInset = new Rect(0-(Screen.width/2)-2,0-(Screen.height/2)-2,Screen.width+4,Screen.height+4);
  
 		loadingScreen.SetActive (false);
 		
