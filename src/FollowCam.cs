@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class FollowCam : MonoBehaviour {
 
-	// One a part of the handle: where the camera shows that part.
+	// One per part of the handle: where the camera shows that part.
 	public Transform[] finalPositions;
 
 	public void SetFinalPos (int n) {
