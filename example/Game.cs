@@ -1,4 +1,4 @@
-// The start: does the engine's part. It builds scene 0 (the menu) and scene 1 (the wire run) from the
+// Does the engine's part: builds scene 0 (the menu) and scene 1 (the wire run) from the
 // objects that the scripts look up, runs the frames and passes on what the player does, a command a line.
 using System;
 using System.Collections.Generic;

@@ -6,9 +6,9 @@ using UnityEngine;
 using Xunit;
 
 // One class, so that the tests, which share the engine's static state, run one at a time.
-public class JobTests {
+public class GameTests {
 
-	public JobTests () {
+	public GameTests () {
 		PlayerPrefs.file = Path.GetTempFileName();
 		CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
 		LanguageManager.Instance.ChangeLanguage("en");
